@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Forms;
+
+namespace TaldaZo.MapDownloader.DesktopEdition
+{
+    static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            try
+            {
+                string[] commandString = Environment.GetCommandLineArgs();
+                foreach (string cs in commandString)
+                {
+                    string[] s1 = cs.Split(new char[1] { '=' });
+                    if (s1[0].ToLower() == "/u")
+                    {
+                        string uninstallParamater = s1[1];
+                        string systemFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                        System.Diagnostics.Process uninstallThread = new System.Diagnostics.Process();
+                        //we will no wait for this process to finish.
+                        //if we wait, then this program can't deleted because it is running in useing
+                        uninstallThread.StartInfo.FileName = systemFolderPath + "\\msiexec.exe";
+                        uninstallThread.StartInfo.Arguments = " /x \"" + uninstallParamater.Replace("\"", string.Empty) + "\"";
+                        uninstallThread.Start();
+                        return;
+                    }
+                }
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.Run(new MainForm());
+            }
+            catch
+            {
+            }
+        }
+    }
+}
