@@ -42,6 +42,18 @@ namespace TaldaZo
             }
         }
 
+        /// <summary>
+        /// 检查注册表中是否有 BuildRegistryKey 写入的本机注册信息
+        /// </summary>
+        internal static bool IsRegistered()
+        {
+            productName = "VirtualEarthEngine";
+            string encryptFactor = GetEncryptFactor();
+            string value = Sha1Encrypt(GetBase64Encoding(encryptFactor) + Environment.MachineName + GetBase64Encoding(encryptFactor));
+            Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(GetRegistryKeyFullPath());
+            return registryKey != null && value.Equals(registryKey.GetValue("Design"));
+        }
+
       
         private static string GetRegistryKeyFullPath()
         {

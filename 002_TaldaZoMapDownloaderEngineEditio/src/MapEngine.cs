@@ -109,9 +109,9 @@ namespace TaldaZo.MapDownloader.EngineEdition
                 cacheDirectory = value;
                 // Throws NullReferenceException when value is null; creating the directory is a
                 // side effect of every assignment.
-                if (!cacheDirectory.EndsWith("\\", StringComparison.InvariantCulture))
+                if (!cacheDirectory.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), StringComparison.InvariantCulture))
                 {
-                    cacheDirectory += "\\";
+                    cacheDirectory += System.IO.Path.DirectorySeparatorChar;
                 }
                 System.IO.Directory.CreateDirectory(cacheDirectory);
             }
@@ -199,8 +199,8 @@ namespace TaldaZo.MapDownloader.EngineEdition
         {
             StringBuilder worldFileText = new StringBuilder();
 
-            // Pixel width in map units; the height line below is positive, whereas world files
-            // usually expect a negative Y pixel size for north-up images.
+            // Pixel width in map units; the height line below is negative, as world files expect
+            // for north-up images.
             worldFileText.AppendLine(
                 Convert.ToDouble(imageExtent.Width / imageWidth).ToString(CultureInfo.InvariantCulture));
 
@@ -209,7 +209,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             worldFileText.AppendLine("0.000");
 
             worldFileText.AppendLine(
-                Convert.ToDouble(imageExtent.Height / imageHeight).ToString(CultureInfo.InvariantCulture));
+                Convert.ToDouble(-imageExtent.Height / imageHeight).ToString(CultureInfo.InvariantCulture));
 
             // The last two lines give the upper-left corner coordinate.
             worldFileText.AppendLine(imageExtent.MinX.ToString(CultureInfo.InvariantCulture));

@@ -176,9 +176,9 @@ namespace TaldaZo.MapDownloader.EngineEdition
         {
             StringBuilder sb = new StringBuilder();
 
-            if (!downloadFolder.EndsWith("\\"))
+            if (!downloadFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                downloadFolder += "\\";
+                downloadFolder += Path.DirectorySeparatorChar;
             }
             sb.Append(downloadFolder);
 
@@ -187,7 +187,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             // An empty key adds no folders.
             for (int j = 0; j < key.Length - 1; j++)
             {
-                sb.Append(key[j] + "\\");
+                sb.Append(key[j].ToString() + Path.DirectorySeparatorChar);
             }
 
             sb.Append(mapHandler.Name);
@@ -348,6 +348,12 @@ namespace TaldaZo.MapDownloader.EngineEdition
                     {
                         bitmap.Dispose();
                         bitmap = null;
+                    }
+                    // The bitmap reads from the response stream, so the response is closed only
+                    // now; an open response holds its connection and stalls later requests.
+                    if (webResponse != null)
+                    {
+                        webResponse.Close();
                     }
                 }
             }

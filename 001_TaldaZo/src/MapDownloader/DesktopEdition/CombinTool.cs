@@ -55,8 +55,8 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             //下
             int downTileY = maxTile.TileNumberY;
             int tilesCountInImage = (int)Math.Ceiling(CombineImageSize / 256.0);
-            int imageCountX = (int)Math.Ceiling(((rightTileX - leftTileX) * 256.0) / CombineImageSize);
-            int imageCountY = (int)Math.Ceiling(((downTileY - upTileY) * 256.0) / CombineImageSize);
+            int imageCountX = (int)Math.Ceiling(((rightTileX - leftTileX + 1) * 256.0) / CombineImageSize);
+            int imageCountY = (int)Math.Ceiling(((downTileY - upTileY + 1) * 256.0) / CombineImageSize);
             Bitmap previewImage=null;
             try
             {
@@ -79,7 +79,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                     }
                     int startX = leftTileX + tilesCountInImage * x;
                     int startY = upTileY + tilesCountInImage * y;
-                    string imageFileName=string.Format(@"{0}\{1}-{2}.jpg", System.IO.Path.GetDirectoryName(OutPutFolder), x, y);
+                    string imageFileName = Path.Combine(System.IO.Path.GetDirectoryName(OutPutFolder), string.Format("{0}-{1}.jpg", x, y));
                     CombinOneImage(startX,startY,tilesCountInImage,imageFileName);
                     string worldFileName = Path.ChangeExtension(imageFileName, ".jgw");
                     GenerateWorldFile(startX, startY, tilesCountInImage, worldFileName);
@@ -171,7 +171,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             }
             else
             {
-                int Quality = 100;
+                int Quality = ImageQuailty;
                 ImageCodecInfo[] Info = ImageCodecInfo.GetImageEncoders();
                 ImageCodecInfo codecInfo = null;
                 foreach (ImageCodecInfo ici in Info)
@@ -293,7 +293,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             ImageFormat imageFormat = null;
             switch (MapType)
             {
-                case MapType.Aerial:
+                case MapType.Satellite:
                     imageFormat = ImageFormat.Png;
                     break;
                 case MapType.Road:

@@ -47,8 +47,8 @@ namespace TaldaZo.MapDownloader.DesktopEdition
         public void DownloadTile(Tile tile, string downloadPath)
         {
             DownloadResult result = DownloadResult.None;
-            while (result == DownloadResult.DownloadNetworkError
-               || result == DownloadResult.IpAddressLocked
+            while (result == DownloadResult.TimeOut
+               || result == DownloadResult.Locked
                || result == DownloadResult.None)
             {
                 if (this.CancellationPending)
@@ -56,8 +56,8 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                     break;
                 }
                 result = DownloadOneTile(tile, downloadPath);
-                if (result == DownloadResult.DownloadNetworkError
-                   || result == DownloadResult.IpAddressLocked)
+                if (result == DownloadResult.TimeOut
+                   || result == DownloadResult.Locked)
                 {
                     OnIPAddressLocked(new EventArgs());
                     continue;
@@ -76,7 +76,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             Directory.CreateDirectory(Path.GetDirectoryName(pathFilename));
             if (File.Exists(pathFilename))
             {
-                result = DownloadResult.Ok;
+                result = DownloadResult.Successed;
             }
             else
             {
@@ -84,7 +84,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                 try
                 {
                     tileImage = tile.GetImage();
-                    if (tileImage.DownloadResult == DownloadResult.Ok)
+                    if (tileImage.DownloadResult == DownloadResult.Successed)
                     {
                         tileImage.Bitmap.Save(pathFilename, tile.GetImageForamt());
                     }
