@@ -28,9 +28,8 @@ namespace TaldaZo
         {
             try
             {
-                string encryptFactor = GetEncryptFactor();
                 string fullPath = GetRegistryKeyFullPath();
-                string value = Sha1Encrypt(GetBase64Encoding(encryptFactor) + Environment.MachineName + GetBase64Encoding(encryptFactor));
+                string value = GetRegistryValue();
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey(fullPath);
                 Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(fullPath, true);
                 registryKey.SetValue("Design", value);
@@ -48,10 +47,17 @@ namespace TaldaZo
         internal static bool IsRegistered()
         {
             productName = "VirtualEarthEngine";
-            string encryptFactor = GetEncryptFactor();
-            string value = Sha1Encrypt(GetBase64Encoding(encryptFactor) + Environment.MachineName + GetBase64Encoding(encryptFactor));
             Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(GetRegistryKeyFullPath());
-            return registryKey != null && value.Equals(registryKey.GetValue("Design"));
+            return registryKey != null && GetRegistryValue().Equals(registryKey.GetValue("Design"));
+        }
+
+        /// <summary>
+        /// 本机的注册信息，由加密因子和机器名计算
+        /// </summary>
+        private static string GetRegistryValue()
+        {
+            string encryptFactor = GetEncryptFactor();
+            return Sha1Encrypt(GetBase64Encoding(encryptFactor) + Environment.MachineName + GetBase64Encoding(encryptFactor));
         }
 
       
