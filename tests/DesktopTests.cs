@@ -79,13 +79,18 @@ namespace TaldaZo.Tests
 
         private static string Merge(string downloadFolder, int imageQuality)
         {
+            return Merge(downloadFolder, imageQuality, 512);
+        }
+
+        private static string Merge(string downloadFolder, int imageQuality, int imageSize)
+        {
             CombinTool combinTool = new CombinTool();
             combinTool.InputFolder = downloadFolder;
             combinTool.OutPutFolder = Http.NewFolder() + Path.DirectorySeparatorChar;
             combinTool.MapType = MapType.Road;
             combinTool.ZoomLevel = ZoomLevel.ZoomLevel03;
             combinTool.MergeArea = area;
-            combinTool.CombineImageSize = 512;
+            combinTool.CombineImageSize = imageSize;
             combinTool.ImageQuailty = imageQuality;
             combinTool.BeginMerge();
             return combinTool.OutPutFolder;
@@ -113,6 +118,20 @@ namespace TaldaZo.Tests
                 // Inside tile 5, 3, the stand-in's light road tile.
                 Assert.True(preview.GetPixel(37, 35).R > 200);
             }
+        }
+
+        [Fact]
+        public void AnUnreadableFirstTileOfAnImageIsLoggedAndTheMergeGoesOn()
+        {
+            string downloadFolder = DownloadArea();
+            // With one tile an image, tile 5, 3 is the first and only tile of image 1-1.
+            File.WriteAllText(new Tile(5, 3, ZoomLevel.ZoomLevel03, MapType.Road).GetPathFilename(downloadFolder), "not an image");
+
+            string outputFolder = Merge(downloadFolder, 75, 256);
+
+            Assert.True(File.Exists(Path.Combine(outputFolder, "1-1.jpg")));
+            Assert.True(File.Exists(Path.Combine(outputFolder, "2-3.jpg")));
+            Assert.Contains("VM-5-3-3.png", File.ReadAllText(Path.Combine(outputFolder, "log.txt")));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using TaldaZo.MapDownloader.EngineEdition;
@@ -53,9 +54,20 @@ namespace TaldaZo.Tests
         public void GetImageTellsTheServersAnswer(int statusCode, string contentType, DownloadResult expected)
         {
             using (ScriptedServer server = new ScriptedServer(statusCode, contentType))
+            using (Bitmap emptyImage = new Bitmap(256, 256))
             {
-                Assert.Equal(expected, new Tile(1, 1, ZoomLevel.ZoomLevel02).GetImage().DownloadResult);
+                Assert.Equal(expected, new Tile(1, 1, ZoomLevel.ZoomLevel02).GetImage(emptyImage).DownloadResult);
+                // The caller's empty image is still its own to use.
+                Assert.Equal(256, emptyImage.Width);
             }
+        }
+
+        [Fact]
+        public void CheckParameterIsInRangeRefusesAValueOutside()
+        {
+            Helper.CheckParameterIsInRange(4, "value", 0, 4);
+            Assert.Throws<ArgumentOutOfRangeException>(delegate { Helper.CheckParameterIsInRange(5, "value", 0, 4); });
+            Assert.Throws<ArgumentOutOfRangeException>(delegate { Helper.CheckParameterIsInRange(-1, "value", 0, 4); });
         }
 
         [Fact]

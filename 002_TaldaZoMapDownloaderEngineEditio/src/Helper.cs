@@ -47,9 +47,9 @@ namespace TaldaZo.MapDownloader.EngineEdition
             //像素总数
 
             double pixelX = (x + 180d) / 360d * totalPixelX;
-            // The cast truncates toward zero before the division, so -180 maps to tile 0 and 180
-            // maps to tile 2^zoom, one past the last column.
-            int tileNumberX = (int)pixelX / ImageSize;
+            // The cast truncates toward zero before the division, so -180 maps to tile 0; 180,
+            // the east edge, stays in the last column.
+            int tileNumberX = Math.Min((int)pixelX / ImageSize, (int)totalTileX - 1);
 
             return tileNumberX;
         }
@@ -280,8 +280,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
         public static void CheckParameterIsInRange(double value, string parameterName,
             double minValue, double maxValue)
         {
-            // Both conditions must hold, which cannot happen when minValue is at most maxValue.
-            if ((value < minValue) && (value > maxValue))
+            if ((value < minValue) || (value > maxValue))
             {
                 throw new ArgumentOutOfRangeException(parameterName, "Parameter out of range.");
             }

@@ -219,7 +219,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
                     break;
                 case MapType.Road:
                 case MapType.Hybrid:
-                    imageFormat = ImageFormat.Jpeg;
+                    imageFormat = ImageFormat.Png;
                     break;
             }
 
@@ -285,6 +285,10 @@ namespace TaldaZo.MapDownloader.EngineEdition
                 // Ten seconds per request.
                 httpWebRequest.Timeout = 10000;
 
+                if (graphics != null)
+                {
+                    graphics.Dispose();
+                }
                 graphics = Graphics.FromImage(tileImage.Bitmap);
 
                 System.Net.WebResponse webResponse = null;
@@ -313,6 +317,11 @@ namespace TaldaZo.MapDownloader.EngineEdition
                 }
                 catch (Exception ex)
                 {
+                    // An error answer holds its connection too, so the finally block closes it.
+                    if (ex is WebException)
+                    {
+                        webResponse = ((WebException)ex).Response;
+                    }
                     // && binds tighter than ||, so each clause checks for WebException on its own.
                     // Block checks run before the 404 check.
                     if (ex.GetType() == typeof(WebException) && ex.Message.Contains("403")
@@ -344,13 +353,15 @@ namespace TaldaZo.MapDownloader.EngineEdition
                         bitmap = new Bitmap(256, 256);
                     }
                     graphics.DrawImage(bitmap, 0, 0);
-                    if (bitmap != null)
+                    // The caller's empty image stays the caller's to use and dispose.
+                    if (bitmap != null && bitmap != emptyImage)
                     {
                         bitmap.Dispose();
                         bitmap = null;
                     }
-                    // The bitmap reads from the response stream, so the response is closed only
-                    // now; an open response holds its connection and stalls later requests.
+                    // The bitmap reads from the response stream, so the response, or the error
+                    // answer, is closed only now; an open one holds its connection and stalls later
+                    // requests.
                     if (webResponse != null)
                     {
                         webResponse.Close();

@@ -34,6 +34,11 @@ namespace TaldaZo.MapDownloader.EngineEdition
             }
             set
             {
+                // The bitmap replaced is this tile image's own, so it is released here.
+                if (this.bitmap != null && this.bitmap != value)
+                {
+                    this.bitmap.Dispose();
+                }
                 this.bitmap = value;
             }
         }

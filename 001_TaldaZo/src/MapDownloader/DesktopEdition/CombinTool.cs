@@ -69,6 +69,13 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                 MessageBox.Show("Preview image size is out of range, please make it smaller.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
+            finally
+            {
+                if (previewImage != null)
+                {
+                    previewImage.Dispose();
+                }
+            }
             for (int y = 0; y < imageCountY; y++)
             {
                 for (int x = 0; x < imageCountX; x++)
@@ -103,7 +110,10 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             }
             finally
             {
-                worldFileWriter.Close();
+                if (worldFileWriter != null)
+                {
+                    worldFileWriter.Close();
+                }
             }
         }
 
@@ -118,6 +128,8 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                 {
                     if (Cancel)
                     {
+                        imageGraphic.Dispose();
+                        image.Dispose();
                         return;
                     }
                     int currentX = startX + x;
@@ -154,7 +166,8 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                     catch
                     {
                         Log(fileName);
-                        tileImage = new Bitmap(previousFileName);
+                        // Before any tile has been read there is no previous file, so a blank tile is drawn.
+                        tileImage = File.Exists(previousFileName) ? new Bitmap(previousFileName) : new Bitmap(256, 256);
                     }
                     finally
                     {
@@ -268,7 +281,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                         catch
                         {
                             Log(fileName);
-                            tileImage = new Bitmap(previousFileName);
+                            tileImage = File.Exists(previousFileName) ? new Bitmap(previousFileName) : new Bitmap(256, 256);
                         }
                         finally
                         {
