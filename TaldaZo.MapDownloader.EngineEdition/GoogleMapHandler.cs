@@ -26,13 +26,13 @@ namespace TaldaZo.MapDownloader.EngineEdition
             string templateMapUrl = @"http://mt{0}.google.com/vt/v=w2.104&hl=en&x={1}&y={2}&z={3}&s={4}";
             if (ConfigurationManager.AppSettings["GoogleMapUrlTemplate"] != null)
             {
-                templateMapUrl = ConfigurationManager.AppSettings["GoogleMapUrlTemplate"].ToString();
+                templateMapUrl = ConfigurationManager.AppSettings["GoogleMapUrlTemplate"];
             }
 
             string templateSatelliteUrl = @"http://khm{0}.google.com/kh/v=57&x={1}&y={2}&z={3}&s={4}";
             if (ConfigurationManager.AppSettings["GoogleSatelliteUrlTemplate"] != null)
             {
-                templateSatelliteUrl = ConfigurationManager.AppSettings["GoogleSatelliteUrlTemplate"].ToString();
+                templateSatelliteUrl = ConfigurationManager.AppSettings["GoogleSatelliteUrlTemplate"];
             }
 
             switch (tile.MapType)

@@ -49,9 +49,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             double pixelX = (x + 180d) / 360d * totalPixelX;
             // The cast truncates toward zero before the division, so -180 maps to tile 0; 180,
             // the east edge, stays in the last column.
-            int tileNumberX = Math.Min((int)pixelX / ImageSize, (int)totalTileX - 1);
-
-            return tileNumberX;
+            return Math.Min((int)pixelX / ImageSize, (int)totalTileX - 1);
         }
 
         /// <summary> 
@@ -80,8 +78,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             double d = 0.5 * Math.Log((1d + Math.Sin(Rad)) /
                 (1d - Math.Sin(Rad)));
             // Row 0 is the north edge; at zoom 1, latitude 0 gives (1 - 0) / 2 * 2 = row 1.
-            int tileNumberY = (int)((1d - d / Math.PI) / 2d * totalTileY);
-            return tileNumberY;
+            return (int)((1d - d / Math.PI) / 2d * totalTileY);
         }
 
         /// <summary> 
@@ -101,9 +98,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
 
             double d = 0.5 * Math.Log((1d + Math.Sin(Rad)) /
                 (1d - Math.Sin(Rad)));
-            double pixelY = (1d - d / Math.PI) / 2d * totalTileY * ImageSize;
-
-            return (int)pixelY;
+            return (int)((1d - d / Math.PI) / 2d * totalTileY * ImageSize);
         }
 
 
@@ -120,8 +115,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             double totalPixelX = totalTileX * ImageSize;
             // Longitude is not wrapped here; at zoom 1, longitude 0 gives 180 / 360 * 512 = pixel
             // 256.
-            double pixelX = (x + 180d) / 360d * totalPixelX;
-            return (int)pixelX;
+            return (int)((x + 180d) / 360d * totalPixelX);
         }
         /// <summary> 
         /// 图块X坐标Q 
@@ -132,8 +126,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
         {
 
             // Tile count per axis is 2^zoom, e.g. 32768 at ZoomLevel15.
-            double tileX = Math.Pow(2.0, (int)zoomLevel);
-            return tileX;
+            return Math.Pow(2.0, (int)zoomLevel);
         }
 
         /// <summary> 
@@ -143,8 +136,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
         /// <returns>returns double</returns> 
         public static double GetTotalTileY(ZoomLevel zoomLevel)
         {
-            double tileY = Math.Pow(2.0, (int)zoomLevel);
-            return tileY;
+            return Math.Pow(2.0, (int)zoomLevel);
         }
         #endregion
 
@@ -159,13 +151,12 @@ namespace TaldaZo.MapDownloader.EngineEdition
         {
             double totalTileY = GetTotalTileY(zoomLevel);
             //计算瓦片总数
-            double cPixelY = (double)y / (totalTileY * ImageSize) * totalTileY;
-            double mercatorY = 3.1415926535897932384626433832795D - cPixelY * 2.0 * 3.1415926535897932384626433832795D / totalTileY;
+            double cPixelY = y / (totalTileY * ImageSize) * totalTileY;
+            double mercatorY = Math.PI - cPixelY * 2.0 * Math.PI / totalTileY;
             // Inverse Mercator: (e^2m - 1) / (e^2m + 1) equals tanh(m), and asin(tanh(m)) is the
             // latitude in radians.
             double rad = Math.Asin((Math.Pow(Math.E, 2.0 * mercatorY) - 1) / (1.0 + Math.Pow(Math.E, 2.0 * mercatorY)));
-            double mercatorLatitude = GetDegree(rad);
-            return mercatorLatitude;
+            return GetDegree(rad);
         }
 
         /// <summary>
@@ -179,8 +170,8 @@ namespace TaldaZo.MapDownloader.EngineEdition
             // Metres per pixel at the equator; at zoom 1 this is 40075016.7 / 512, about 78271.5.
             double tilePerimeter = earthPerimeter / ((1 << (int)zoomLevel) * ImageSize);
             //图块周长=地球围长/(2地图层级*256) 
-            double base_Renamed = x * tilePerimeter - earthHalfPerimeter;//基础像素点半周长  
-            double longitude = GetDegree(base_Renamed / earthRadius);//换算到地球经度 
+            double mercatorX = x * tilePerimeter - earthHalfPerimeter;//基础像素点半周长  
+            double longitude = GetDegree(mercatorX / earthRadius);//换算到地球经度 
             // Shifts results into (0, 360]: pixel 0 gives -180, which becomes 180, and a computed
             // 0 becomes 360.
             if (longitude <= 0)
@@ -229,7 +220,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             {
                 xValue = xValue + 360;
             }
-            return xValue; ;
+            return xValue;
         }
 
         /// <summary>
@@ -363,21 +354,21 @@ namespace TaldaZo.MapDownloader.EngineEdition
         }
         internal static void CheckPointIsValid(PointF pointF, string parameterName)
         {
-            CheckLontitudeIsValid(pointF.X, parameterName);
+            CheckLongitudeIsValid(pointF.X, parameterName);
             CheckLatitudeIsValid(pointF.Y, parameterName);
 
         }
 
-        internal static void CheckLontitudeIsValid(double lontitude, string parameterName)
+        internal static void CheckLongitudeIsValid(double longitude, string parameterName)
         {
             // Longitude is expected in the 0 to 360 convention here, unlike the -180 to 180 input
             // that GetTileNumberX assumes.
-            if (lontitude < 0)
+            if (longitude < 0)
             {
                 throw new ArgumentOutOfRangeException(parameterName, "Lontitude should be bigger than 0 degree.");
             }
 
-            if (lontitude > 360)
+            if (longitude > 360)
             {
                 throw new ArgumentOutOfRangeException(parameterName, "Lontitude should be smaller than 360 degree.");
             }

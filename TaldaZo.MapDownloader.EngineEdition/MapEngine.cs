@@ -202,14 +202,14 @@ namespace TaldaZo.MapDownloader.EngineEdition
             // Pixel width in map units; the height line below is negative, as world files expect
             // for north-up images.
             worldFileText.AppendLine(
-                Convert.ToDouble(imageExtent.Width / imageWidth).ToString(CultureInfo.InvariantCulture));
+                (imageExtent.Width / imageWidth).ToString(CultureInfo.InvariantCulture));
 
             worldFileText.AppendLine("0.000");
 
             worldFileText.AppendLine("0.000");
 
             worldFileText.AppendLine(
-                Convert.ToDouble(-imageExtent.Height / imageHeight).ToString(CultureInfo.InvariantCulture));
+                (-imageExtent.Height / imageHeight).ToString(CultureInfo.InvariantCulture));
 
             // The last two lines give the upper-left corner coordinate.
             worldFileText.AppendLine(imageExtent.MinX.ToString(CultureInfo.InvariantCulture));
@@ -221,8 +221,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
 
         private ZoomLevel GetZoomLevelBySize(int imageWidth, int imageHeight, double extentWidth, double extentHeight)
         {
-            ZoomLevel zoomLevel = ZoomLevel.ZoomLevel01;
-            return zoomLevel;
+            return ZoomLevel.ZoomLevel01;
         }
         #endregion
     }

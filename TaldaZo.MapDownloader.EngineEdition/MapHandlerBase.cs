@@ -96,20 +96,20 @@ namespace TaldaZo.MapDownloader.EngineEdition
             {
                 // Shift binds looser than subtraction, so this is 1 << (i - 1).
                 int k = 1 << i - 1;
-                int SLAS = 0;
+                int digit = 0;
 
                 if ((x & k) != 0)
                 {
-                    SLAS += 1;
+                    digit += 1;
                 }
 
                 if ((y & k) != 0)
                 {
-                    SLAS += 2;
+                    digit += 2;
                 }
 
                 // Digit is 0 to 3: x bit adds 1, y bit adds 2; x=3, y=1 at zoom 2 gives "13".
-                key += SLAS;
+                key += digit;
             }
             return key;
         }

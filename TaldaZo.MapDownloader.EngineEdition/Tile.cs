@@ -228,16 +228,12 @@ namespace TaldaZo.MapDownloader.EngineEdition
 
         public double GetMinCoordinateX()
         {
-            int posx1 = TileNumberX * Helper.ImageSize;
-            double lon1 = Helper.GetLongitudeFromPixel(posx1, zoomLevel);
-            return lon1;
+            return Helper.GetLongitudeFromPixel(TileNumberX * Helper.ImageSize, zoomLevel);
         }
 
         public double GetMaxCoordinateX()
         {
-            int posx2 = (TileNumberX + 1) * Helper.ImageSize;
-            double lon2 = Helper.GetLongitudeFromPixel(posx2, zoomLevel);
-            return lon2;
+            return Helper.GetLongitudeFromPixel((TileNumberX + 1) * Helper.ImageSize, zoomLevel);
         }
 
         /// <summary>
@@ -246,16 +242,12 @@ namespace TaldaZo.MapDownloader.EngineEdition
         /// </summary>
         public double GetMinCoordinateY()
         {
-            int posY1 = (TileNumberY + 1) * Helper.ImageSize;
-            double Lat1 = Helper.GetLatitudeFromPixel(posY1, zoomLevel);
-            return Lat1;
+            return Helper.GetLatitudeFromPixel((TileNumberY + 1) * Helper.ImageSize, zoomLevel);
         }
 
         public double GetMaxCoordinateY()
         {
-            int posY2 = TileNumberY * Helper.ImageSize;
-            double Lat2 = Helper.GetLatitudeFromPixel(posY2, zoomLevel);
-            return Lat2;
+            return Helper.GetLatitudeFromPixel(TileNumberY * Helper.ImageSize, zoomLevel);
         }
 
         public TileImage GetImage()
@@ -276,11 +268,11 @@ namespace TaldaZo.MapDownloader.EngineEdition
 
             this.OnTileDownloading(new TileDownloadingEventArgs(this));
 
-            System.Drawing.Graphics graphics = null;
+            Graphics graphics = null;
 
             foreach (string url in urls)
             {
-                System.Net.HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                 httpWebRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1; .NET CLR 2.0.50727; .NET CLR 1.1.4322; .NET CLR 3.0.04506.648; .NET CLR 3.5.21022)";
                 // Ten seconds per request.
                 httpWebRequest.Timeout = 10000;
@@ -291,19 +283,19 @@ namespace TaldaZo.MapDownloader.EngineEdition
                 }
                 graphics = Graphics.FromImage(tileImage.Bitmap);
 
-                System.Net.WebResponse webResponse = null;
+                WebResponse webResponse = null;
                 Bitmap bitmap = null;
 
                 try
                 {
                     webResponse = httpWebRequest.GetResponse();
-                    System.IO.Stream s = webResponse.GetResponseStream();
+                    Stream s = webResponse.GetResponseStream();
 
                     // A text body in place of an image is treated as a block, not as data.
                     if (webResponse.ContentType.Contains("text"))
                     {
-                        System.IO.StreamReader sr = new StreamReader(s);
-                        string text = sr.ReadToEnd();
+                        StreamReader sr = new StreamReader(s);
+                        sr.ReadToEnd();
                         sr.Close();
                         sr.Dispose();
 
@@ -311,7 +303,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
                     }
                     else if (webResponse.ContentType.Contains("image"))
                     {
-                        bitmap = new System.Drawing.Bitmap(s);
+                        bitmap = new Bitmap(s);
                         tileImage.DownloadResult = DownloadResult.Successed;
                     }
                 }
@@ -350,7 +342,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
                     // bitmap so drawing still happens.
                     if (bitmap == null)
                     {
-                        bitmap = new Bitmap(256, 256);
+                        bitmap = new Bitmap(Helper.ImageSize, Helper.ImageSize);
                     }
                     graphics.DrawImage(bitmap, 0, 0);
                     // The caller's empty image stays the caller's to use and dispose.

@@ -21,7 +21,7 @@ namespace TaldaZo.MapDownloader.EngineEdition
             this.downloadResult = DownloadResult.None;
             // A blank 256x256 bitmap exists from construction, so Bitmap is never null until a
             // caller assigns null.
-            this.bitmap = new Bitmap(256, 256);
+            this.bitmap = new Bitmap(Helper.ImageSize, Helper.ImageSize);
         }
         /// <summary>
         /// 获取下载到的瓦片图片
