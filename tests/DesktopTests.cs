@@ -91,7 +91,7 @@ namespace TaldaZo.Tests
             combinTool.ZoomLevel = ZoomLevel.ZoomLevel03;
             combinTool.MergeArea = area;
             combinTool.CombineImageSize = imageSize;
-            combinTool.ImageQuailty = imageQuality;
+            combinTool.ImageQuality = imageQuality;
             combinTool.BeginMerge();
             return combinTool.OutPutFolder;
         }

@@ -15,7 +15,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
         public MapType MapType { get; set; }
         public ZoomLevel ZoomLevel { get; set; }
         public string OutPutFolder { get; set; }
-        public int ImageQuailty { get; set; }
+        public int ImageQuality { get; set; }
         public int CombineImageSize { get; set; }
         public RectangleD MergeArea { get; set; }
 
@@ -86,7 +86,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                     }
                     int startX = leftTileX + tilesCountInImage * x;
                     int startY = upTileY + tilesCountInImage * y;
-                    string imageFileName = Path.Combine(System.IO.Path.GetDirectoryName(OutPutFolder), string.Format("{0}-{1}.jpg", x, y));
+                    string imageFileName = Path.Combine(Path.GetDirectoryName(OutPutFolder), string.Format("{0}-{1}.jpg", x, y));
                     CombinOneImage(startX,startY,tilesCountInImage,imageFileName);
                     string worldFileName = Path.ChangeExtension(imageFileName, ".jgw");
                     GenerateWorldFile(startX, startY, tilesCountInImage, worldFileName);
@@ -178,16 +178,14 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                         }
                     }
                 }
-            if (ImageQuailty == 75) //defualt case
+            if (ImageQuality == 75) //defualt case
             {
                 image.Save(pathFilename, GetImageFormat());
             }
             else
             {
-                int Quality = ImageQuailty;
-                ImageCodecInfo[] Info = ImageCodecInfo.GetImageEncoders();
                 ImageCodecInfo codecInfo = null;
-                foreach (ImageCodecInfo ici in Info)
+                foreach (ImageCodecInfo ici in ImageCodecInfo.GetImageEncoders())
                 {
                     if (ici.MimeType == "image/jpeg")
                     {
@@ -196,7 +194,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                     }
                 }
                 EncoderParameters eps = new EncoderParameters();
-                eps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)Quality);
+                eps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, ImageQuality);
                 image.Save(pathFilename, codecInfo, eps);
                 eps.Dispose();
             }

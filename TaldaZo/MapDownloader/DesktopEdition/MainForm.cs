@@ -176,7 +176,7 @@ namespace TaldaZo.MapDownloader.DesktopEdition
             this.combinTool.ZoomLevel = (ZoomLevel)this.comboBoxZoomLevel.SelectedItem;
             this.combinTool.MergeArea = area;
             this.combinTool.CombineImageSize = imageSize;
-            this.combinTool.ImageQuailty = imageQuality;
+            this.combinTool.ImageQuality = imageQuality;
             this.combinTool.MergedOneTile += new EventHandler<EventArgs>(this.combinTool_MergedOneTile);
             this.mergedTileCount = 0;
             this.labelStatus.Text = "Merging...";

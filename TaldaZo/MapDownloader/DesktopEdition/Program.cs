@@ -16,17 +16,17 @@ namespace TaldaZo.MapDownloader.DesktopEdition
                 string[] commandString = Environment.GetCommandLineArgs();
                 foreach (string cs in commandString)
                 {
-                    string[] s1 = cs.Split(new char[1] { '=' });
-                    if (s1[0].ToLower() == "/u")
+                    string[] nameAndValue = cs.Split(new char[1] { '=' });
+                    if (nameAndValue[0].ToLower() == "/u")
                     {
-                        string uninstallParamater = s1[1];
+                        string uninstallParameter = nameAndValue[1];
                         string systemFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
-                        System.Diagnostics.Process uninstallThread = new System.Diagnostics.Process();
+                        System.Diagnostics.Process uninstallProcess = new System.Diagnostics.Process();
                         //we will no wait for this process to finish.
                         //if we wait, then this program can't deleted because it is running in useing
-                        uninstallThread.StartInfo.FileName = systemFolderPath + "\\msiexec.exe";
-                        uninstallThread.StartInfo.Arguments = " /x \"" + uninstallParamater.Replace("\"", string.Empty) + "\"";
-                        uninstallThread.Start();
+                        uninstallProcess.StartInfo.FileName = systemFolderPath + "\\msiexec.exe";
+                        uninstallProcess.StartInfo.Arguments = " /x \"" + uninstallParameter.Replace("\"", string.Empty) + "\"";
+                        uninstallProcess.Start();
                         return;
                     }
                 }
